@@ -1,0 +1,7 @@
+namespace P1DataUploader.Framework
+{
+    public interface IFileUploader
+    {
+        string UploadFile();
+    }
+}
