@@ -1,0 +1,1 @@
+<%@ Application Inherits="FileUploadSwitcher.Global" Language="C#" %>
