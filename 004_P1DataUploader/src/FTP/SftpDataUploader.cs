@@ -25,7 +25,7 @@ namespace P1DataUploader.FTP
         {
             try
             {
-                using (var sftp = new SftpClient(new ConnectionInfo(_credential.Host, _credential.Username, new PasswordAuthenticationMethod(_credential.Username, _credential.Password))))
+                using (var sftp = new SftpClient(new ConnectionInfo(_credential.Host, _credential.Port, _credential.Username, new PasswordAuthenticationMethod(_credential.Username, _credential.Password))))
                 {
                     sftp.Connect();
                     var ftpPath = string.Empty;
