@@ -33,13 +33,13 @@ namespace FileUploadSwitcher.Tests
             Process.Start("kill", "-- -" + _site.Id).WaitForExit();
         }
 
-        internal static Tuple<int, string, WebHeaderCollection> Send(string method, string path, string body)
+        internal static Tuple<int, string, WebHeaderCollection> Send(string method, string path, string body, string contentType = "application/json")
         {
             var request = (HttpWebRequest)WebRequest.Create(Url + path);
             request.Method = method;
             if (body != null)
             {
-                request.ContentType = "application/json";
+                request.ContentType = contentType;
                 using (var writer = new StreamWriter(request.GetRequestStream())) writer.Write(body);
             }
             HttpWebResponse response;
@@ -63,6 +63,16 @@ namespace FileUploadSwitcher.Tests
         {
             var keys = Post("GetEncryptedKeys", "{\"ApiKey\":\"" + apiKey + "\",\"SecretKey\":\"" + secretKey + "\"}").Item2;
             return Post("Authenticate", "{\"ApiKey\":\"" + Field(keys, "EncryptedApiKey") + "\",\"SecretKey\":\"" + Field(keys, "EncryptedSecretKey") + "\"}");
+        }
+
+        static Tuple<int, string, WebHeaderCollection> Upload(string token, string content)
+        {
+            return Send("POST", "Upload?tokenkey=" + token + "&filename=a.txt&projectname=p&shortcut=s&seed=1&guid=ab-cd", content, "application/octet-stream");
+        }
+
+        static string Token(string type)
+        {
+            return Authenticate(type + "-api-key", type + "-secret-key").Item2.Trim('"');
         }
 
         [Test]
@@ -119,6 +129,37 @@ namespace FileUploadSwitcher.Tests
             Assert.AreEqual("*", answer.Item3["Access-Control-Allow-Origin"]);
             Assert.AreEqual("GET, POST", answer.Item3["Access-Control-Allow-Methods"]);
             Assert.AreEqual("Content-Type, Accept", answer.Item3["Access-Control-Allow-Headers"]);
+        }
+
+        /// <summary>Needs the servers that ./start-servers starts; paths are those of App_Data/auth.json and start-servers.</summary>
+        [TestCase("ftp"), TestCase("ftps"), TestCase("sftp")]
+        public void UploadSendsTheFileOn(string type)
+        {
+            var token = Token(type);
+            var content = Guid.NewGuid().ToString();
+            var answer = Upload(token, content);
+            Assert.AreEqual(200, answer.Item1, answer.Item2);
+            StringAssert.Contains("\"IsSuccessful\":true", answer.Item2);
+            var name = "p_s_1_ab_cd_" + token + ".txt";
+            Assert.AreEqual("http://127.0.0.1/uploads/" + type + "/" + name, Field(answer.Item2, "DestinationFileName").Replace("\\/", "/"));
+            Assert.AreEqual(content, File.ReadAllText(Path.Combine("/tmp/fileuploadswitcher", DateTime.Now.ToString("yyyy_MM_dd"), name)));
+            Assert.AreEqual(content, File.ReadAllText(Path.Combine("/srv/uploader/uploads", type, name)));
+        }
+
+        [Test]
+        public void UploadErrors()
+        {
+            var unknown = Upload("no_such_token", "x");
+            Assert.AreEqual(401, unknown.Item1);
+            StringAssert.Contains(P1SyvonixDTO.ErrorMessages.InvalidToken, unknown.Item2);
+
+            var noCredential = Upload(Token("missing"), "x");
+            Assert.AreEqual(401, noCredential.Item1);
+            StringAssert.Contains(P1SyvonixDTO.ErrorMessages.InvalidCredentials, noCredential.Item2);
+
+            var unhandled = Upload(Token("dropbox"), "x");
+            Assert.AreEqual(500, unhandled.Item1);
+            StringAssert.Contains(P1SyvonixDTO.ErrorMessages.CannotUpload, unhandled.Item2);
         }
     }
 }
