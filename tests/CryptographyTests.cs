@@ -12,6 +12,7 @@ namespace FileUploadSwitcher.Tests
             var encrypted = Cryptography.Encrypt("api-key", Cryptography.Password);
             Assert.AreNotEqual("api-key", encrypted);
             Assert.AreEqual("api-key", Cryptography.Decrypt(encrypted, Cryptography.Password));
+            Assert.AreNotEqual(encrypted, Cryptography.Encrypt("api-key", Cryptography.Password));
 
             var dictionary = new Dictionary<string, string> { { "a b", "1&2" }, { "c", "=" } };
             var decrypted = Cryptography.DecryptDictionary(Cryptography.EncryptDictionary(dictionary, "pw"), "pw");

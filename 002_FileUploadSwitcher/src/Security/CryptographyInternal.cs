@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 using P1SyvonixDTO;
@@ -10,10 +11,10 @@ namespace FileUploadSwitcher.Security
 	internal class CryptographyInternal : ICryptographyInternal
 	{
 
-		private const int Iterations = 10;
+		private const int Iterations = 100000;
 
-		private const string Salt = "SALT_PLACEHOLDER";
-		private const string Vector = "VECTOR_PLACEHOLDER";
+		// A random salt and IV of this size are written before each ciphertext.
+		private const int SaltSize = 16;
 
 		public string Hash(string value, string salt)
 		{
@@ -34,14 +35,15 @@ namespace FileUploadSwitcher.Security
 
 		public string Encrypt<T>(string value, string password) where T : SymmetricAlgorithm, new()
 		{
-			var saltBytes = Encoding.ASCII.GetBytes(Salt);
 			var valueBytes = Encoding.UTF8.GetBytes(value);
 			byte[] encrypted;
 
 			using (var cipher = new T())
 			{
-				var keyBytes = new Rfc2898DeriveBytes(password, saltBytes, Iterations).GetBytes(cipher.BlockSize / 8);
-				var ivStringBytes = new Rfc2898DeriveBytes(Vector, saltBytes, Iterations).GetBytes(cipher.BlockSize / 8);
+				var deriveBytes = new Rfc2898DeriveBytes(password, SaltSize, Iterations);
+				var saltBytes = deriveBytes.Salt;
+				var keyBytes = deriveBytes.GetBytes(cipher.BlockSize / 8);
+				var ivStringBytes = cipher.IV;
 
 				cipher.Mode = CipherMode.CBC;
 
@@ -49,6 +51,8 @@ namespace FileUploadSwitcher.Security
 				{
 					using (var to = new MemoryStream())
 					{
+						to.Write(saltBytes, 0, saltBytes.Length);
+						to.Write(ivStringBytes, 0, ivStringBytes.Length);
 						using (var writer = new CryptoStream(to, encryptor, CryptoStreamMode.Write))
 						{
 							writer.Write(valueBytes, 0, valueBytes.Length);
@@ -71,23 +75,23 @@ namespace FileUploadSwitcher.Security
 
 		public string Decrypt<T>(string value, string password) where T : SymmetricAlgorithm, new()
 		{
-			var saltBytes = Encoding.ASCII.GetBytes(Salt);
 			byte[] valueBytes;
 			int decryptedByteCount;
 
 			using (var cipher = new T())
 			{
-				var keyBytes = new Rfc2898DeriveBytes(password, saltBytes, Iterations).GetBytes(cipher.BlockSize / 8);
-				var ivStringBytes = new Rfc2898DeriveBytes(Vector, saltBytes, Iterations).GetBytes(cipher.BlockSize / 8);
-
 				cipher.Mode = CipherMode.CBC;
 
 				try
 				{
 					var encryptedValueBytes = Convert.FromBase64String(value);
+					var saltBytes = encryptedValueBytes.Take(SaltSize).ToArray();
+					var ivStringBytes = encryptedValueBytes.Skip(SaltSize).Take(cipher.BlockSize / 8).ToArray();
+					var keyBytes = new Rfc2898DeriveBytes(password, saltBytes, Iterations).GetBytes(cipher.BlockSize / 8);
+					var headerLength = SaltSize + ivStringBytes.Length;
 					using (var decryptor = cipher.CreateDecryptor(keyBytes, ivStringBytes))
 					{
-						using (var from = new MemoryStream(encryptedValueBytes))
+						using (var from = new MemoryStream(encryptedValueBytes, headerLength, encryptedValueBytes.Length - headerLength))
 						{
 							using (var reader = new CryptoStream(from, decryptor, CryptoStreamMode.Read))
 							{
