@@ -56,7 +56,7 @@ namespace FileUploadSwitcher.Tests
         static string Field(string json, string name)
         {
             var start = json.IndexOf("\"" + name + "\":\"", StringComparison.Ordinal) + name.Length + 4;
-            return json.Substring(start, json.IndexOf('"', start) - start);
+            return json.Substring(start, json.IndexOf('"', start) - start).Replace("\\/", "/");
         }
 
         static Tuple<int, string, WebHeaderCollection> Authenticate(string apiKey, string secretKey)
@@ -141,7 +141,7 @@ namespace FileUploadSwitcher.Tests
             Assert.AreEqual(200, answer.Item1, answer.Item2);
             StringAssert.Contains("\"IsSuccessful\":true", answer.Item2);
             var name = "p_s_1_ab_cd_" + token + ".txt";
-            Assert.AreEqual("http://127.0.0.1/uploads/" + type + "/" + name, Field(answer.Item2, "DestinationFileName").Replace("\\/", "/"));
+            Assert.AreEqual("http://127.0.0.1/uploads/" + type + "/" + name, Field(answer.Item2, "DestinationFileName"));
             Assert.AreEqual(content, File.ReadAllText(Path.Combine("/tmp/fileuploadswitcher", DateTime.Now.ToString("yyyy_MM_dd"), name)));
             Assert.AreEqual(content, File.ReadAllText(Path.Combine("/srv/uploader/uploads", type, name)));
         }
