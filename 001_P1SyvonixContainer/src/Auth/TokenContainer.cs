@@ -1,14 +1,16 @@
 /*
  * Issues access tokens and keeps them in a shared in-memory map keyed by a random string.
  * GenerateToken builds a token carrying the server, portal, key pair and credential id, stamped
- * with its creation time and an expiry 300 seconds later, and stores it; GetToken later fetches it
- * by that key. GetInstance creates the single instance lazily, and ClearData discards it together
- * with the map so the next GetInstance starts empty.
+ * with its creation time and an expiry 300 seconds later, and stores it after dropping the expired
+ * ones; GetToken later fetches it by that key until it expires. GetInstance creates the single
+ * instance lazily, and ClearData discards it together with the map so the next GetInstance starts
+ * empty.
  */
 using P1SyvonixDTO.Auth;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace P1SyvonixContainer.Auth
 {
@@ -72,6 +74,8 @@ namespace P1SyvonixContainer.Auth
                 ExpireTime = DateTime.Now.AddSeconds(EXPIRE_DELAY_SECONDS),
                 CredentialId= credentialId
             };
+            foreach (var expired in _tokenMap.Values.Where(t => t.ExpireTime < DateTime.Now))
+                _tokenMap.TryRemove(expired.Key, out _);
             // Add token to Pool
             if (!_tokenMap.TryAdd(token.Key, token))
                 return null;
@@ -92,11 +96,11 @@ namespace P1SyvonixContainer.Auth
         public Token GetToken(string key)
         {
             Token tokenExists;
-            // An unknown key gives null rather than an exception; a found token is returned as
-            // stored, with its ExpireTime unchanged.
-            if (!_tokenMap.TryGetValue(key, out tokenExists))
+            // An unknown or expired key gives null rather than an exception; a found token is
+            // returned as stored, with its ExpireTime unchanged.
+            if (!_tokenMap.TryGetValue(key, out tokenExists) || tokenExists.ExpireTime < DateTime.Now)
             {
-                // Key is not in tokenMap
+                // Key is not in tokenMap, or its token has expired
                 return null;
             }
             return tokenExists;
