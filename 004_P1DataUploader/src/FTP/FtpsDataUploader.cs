@@ -12,8 +12,8 @@ namespace P1DataUploader.FTP
         }
         public bool ServicePointManager_ServerCertificateValidationCallback(object sender, X509Certificate certificate, X509Chain chain, SslPolicyErrors sslPolicyErrors)
         {
-            //Accepts the server certificate unless it was revoked or is missing.
-            bool result = true;
+            //Accepts the server certificate only when it has no policy error.
+            bool result = sslPolicyErrors == SslPolicyErrors.None;
             if (sslPolicyErrors != SslPolicyErrors.None)
             {
                 //Reject if a certificate in the chain was revoked.
