@@ -21,6 +21,7 @@ namespace P1SyvonixContainer.Auth
     {
 
         private static TokenContainer _instance;
+        private static readonly object _instanceLock = new object();
         // This is a Thread Safe TokenMap.
         private ConcurrentDictionary<string, Token> _tokenMap;
         /// <summary>
@@ -41,7 +42,8 @@ namespace P1SyvonixContainer.Auth
         public static TokenContainer GetInstance()
         {
             // Creates the instance on first use and returns the stored one on every later call.
-            return _instance ?? (_instance = new TokenContainer());
+            lock (_instanceLock)
+                return _instance ?? (_instance = new TokenContainer());
         }
 
         /// <summary>
@@ -50,7 +52,7 @@ namespace P1SyvonixContainer.Auth
         public void ClearData()
         {
             _instance = null;
-            _tokenMap = null;
+            _tokenMap.Clear();
         }
 
 

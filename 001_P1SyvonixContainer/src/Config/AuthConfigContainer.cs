@@ -47,8 +47,8 @@ namespace P1SyvonixContainer.Config
         /// </summary>
         public void ClearData()
         {
-            _configBag = null;
-            _credentialBag = null;
+            _configBag = new ConcurrentBag<Authentication>();
+            _credentialBag = new ConcurrentBag<Credential>();
             // With _instance null, the next GetInstance call constructs a new container and
             // rereads the JSON file.
             _instance = null;
@@ -67,8 +67,9 @@ namespace P1SyvonixContainer.Config
 
             if (_instance == null)
             {
-                _instance = new AuthConfigContainer();
-                _instance.ReadConfigAndFillConfigBag(applicationPhysicalPath);
+                var instance = new AuthConfigContainer();
+                instance.ReadConfigAndFillConfigBag(applicationPhysicalPath);
+                _instance = instance;
 
 
             }
