@@ -39,9 +39,10 @@ namespace P1DataUploader.FTP
 
                 var request = GetRequest(url, WebRequestMethods.Ftp.UploadFile);
                 request.ContentLength = fileContent.Length;
-                Stream requestStream = request.GetRequestStream();
-                requestStream.Write(fileContent, 0, fileContent.Length);
-                requestStream.Close();
+                using (Stream requestStream = request.GetRequestStream())
+                {
+                    requestStream.Write(fileContent, 0, fileContent.Length);
+                }
                 var response = (FtpWebResponse)request.GetResponse();
                 response.Close();
                 return Credential.RootVirtualPath + "/" + fileName;
@@ -67,6 +68,8 @@ namespace P1DataUploader.FTP
             {
                 //Error 550 : Is this folder already exists ?
                 var response = (FtpWebResponse) e.Response;
+                if (response == null)
+                    throw;
                 if (response.StatusCode == FtpStatusCode.ActionNotTakenFileUnavailable)
                 {
                     response.Close();
