@@ -13,27 +13,7 @@ namespace P1DataUploader.FTP
         public bool ServicePointManager_ServerCertificateValidationCallback(object sender, X509Certificate certificate, X509Chain chain, SslPolicyErrors sslPolicyErrors)
         {
             //Accepts the server certificate only when it has no policy error.
-            bool result = sslPolicyErrors == SslPolicyErrors.None;
-            if (sslPolicyErrors != SslPolicyErrors.None)
-            {
-                //Reject if a certificate in the chain was revoked.
-                if ((sslPolicyErrors & SslPolicyErrors.RemoteCertificateChainErrors) == SslPolicyErrors.RemoteCertificateChainErrors)
-                {
-                    foreach (X509ChainStatus status in chain.ChainStatus)
-                    {
-                        if (status.Status == X509ChainStatusFlags.Revoked)
-                        {
-                            result = false;
-                        }
-                    }
-                }
-                //Reject if the server sent no certificate.
-                if ((sslPolicyErrors & SslPolicyErrors.RemoteCertificateNotAvailable) == SslPolicyErrors.RemoteCertificateNotAvailable)
-                {
-                    result = false;
-                }
-            }
-            return result;
+            return sslPolicyErrors == SslPolicyErrors.None;
         }
         protected override FtpWebRequest DecorateRequest(FtpWebRequest request)
         {
