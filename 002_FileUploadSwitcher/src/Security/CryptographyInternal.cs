@@ -13,7 +13,7 @@ namespace FileUploadSwitcher.Security
 
 		private const int Iterations = 100000;
 
-		// A random salt and IV of this size are written before each ciphertext.
+		// Each ciphertext is preceded by a random salt of this size and the cipher's random IV.
 		private const int SaltSize = 16;
 
 		public string Hash(string value, string salt)
