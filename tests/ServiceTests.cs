@@ -103,7 +103,7 @@ namespace FileUploadSwitcher.Tests
         [Test]
         public void RefreshConfigRereadsTheFile()
         {
-            var file = Path.Combine(Root, "002_FileUploadSwitcher", "App_Data", "auth.json");
+            var file = Path.Combine(Root, "FileUploadSwitcher", "App_Data", "auth.json");
             var original = File.ReadAllText(file);
             try
             {
