@@ -32,13 +32,7 @@ namespace FileUploadSwitcher
 
 				var tokenContainer = TokenContainer.GetInstance();
 
-				var portalId = authentication.PortalId;
-				var apiKey = authentication.ApiKey;
-				var secretKey = authentication.SecretKey;
-				var server = authentication.Server;
-				var credentialId = authentication.CredentialId;
-
-				var token = tokenContainer.GenerateToken(server, portalId, apiKey, secretKey, credentialId);
+				var token = tokenContainer.GenerateToken(authentication.Server, authentication.PortalId, authentication.ApiKey, authentication.SecretKey, authentication.CredentialId);
 
 				if (token == null)
 					throw new TokenGenerationException();

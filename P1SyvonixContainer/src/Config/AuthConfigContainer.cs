@@ -127,10 +127,7 @@ namespace P1SyvonixContainer.Config
             
             // Both keys must match exactly, since string Equals is ordinal and case-sensitive; the
             // first matching entry is returned, or null when none matches.
-            Authentication authConfig = _configBag.FirstOrDefault(c => c.ApiKey.Equals(apiKey) &&  c.SecretKey.Equals(secretKey));
-            
-
-            return authConfig;
+            return _configBag.FirstOrDefault(c => c.ApiKey.Equals(apiKey) &&  c.SecretKey.Equals(secretKey));
         }
 
         /// <summary>
@@ -143,10 +140,7 @@ namespace P1SyvonixContainer.Config
 
             // Returns an entry with the given id, or null; with duplicate ids, the bag's
             // enumeration order decides which one, as ConcurrentBag keeps no insertion order.
-            Credential credential = _credentialBag.FirstOrDefault(c => c.CredentialId.Equals(credentialId));
-
-
-            return credential;
+            return _credentialBag.FirstOrDefault(c => c.CredentialId.Equals(credentialId));
         }
 
         /// <summary>
