@@ -43,8 +43,7 @@ namespace P1DataUploader.FTP
                 {
                     requestStream.Write(fileContent, 0, fileContent.Length);
                 }
-                var response = (FtpWebResponse)request.GetResponse();
-                response.Close();
+                request.GetResponse().Close();
                 return Credential.RootVirtualPath + "/" + fileName;
 
             }
@@ -61,8 +60,7 @@ namespace P1DataUploader.FTP
             {
                 var request = GetRequest(urlPattern, WebRequestMethods.Ftp.MakeDirectory);
                 request.Credentials = new NetworkCredential(Credential.Username, Credential.Password, Credential.Domain);
-                var r = (FtpWebResponse)request.GetResponse();
-                r.Close();
+                request.GetResponse().Close();
             }
             catch (WebException e)
             {
@@ -90,18 +88,16 @@ namespace P1DataUploader.FTP
 
         private FtpWebRequest GetRequest(string requestFilePath, string requestMethod)
         {
-            var request = GetBaseRequest(requestFilePath, requestMethod);
-            request = DecorateRequest(request);
-            return request;
+            return DecorateRequest(GetBaseRequest(requestFilePath, requestMethod));
         }
 
         private FtpWebRequest GetBaseRequest(string requestFilePath, string requestMethod)
         {
-            string scheme = string.Empty;
+            string uri = string.Empty;
             if (!Credential.Host.StartsWith("ftp://"))
-                scheme = "ftp://";
-            scheme += Credential.Host + ":" + Credential.Port +  "/" + requestFilePath;
-            var request = (FtpWebRequest)WebRequest.Create(scheme);
+                uri = "ftp://";
+            uri += Credential.Host + ":" + Credential.Port +  "/" + requestFilePath;
+            var request = (FtpWebRequest)WebRequest.Create(uri);
             request.Method = requestMethod;
             request.UseBinary = true;
             request.Credentials = new NetworkCredential(Credential.Username, Credential.Password, Credential.Domain);
