@@ -43,16 +43,16 @@ namespace FileUploadSwitcher.Security
 				var deriveBytes = new Rfc2898DeriveBytes(password, SaltSize, Iterations);
 				var saltBytes = deriveBytes.Salt;
 				var keyBytes = deriveBytes.GetBytes(cipher.BlockSize / 8);
-				var ivStringBytes = cipher.IV;
+				var ivBytes = cipher.IV;
 
 				cipher.Mode = CipherMode.CBC;
 
-				using (var encryptor = cipher.CreateEncryptor(keyBytes, ivStringBytes))
+				using (var encryptor = cipher.CreateEncryptor(keyBytes, ivBytes))
 				{
 					using (var to = new MemoryStream())
 					{
 						to.Write(saltBytes, 0, saltBytes.Length);
-						to.Write(ivStringBytes, 0, ivStringBytes.Length);
+						to.Write(ivBytes, 0, ivBytes.Length);
 						using (var writer = new CryptoStream(to, encryptor, CryptoStreamMode.Write))
 						{
 							writer.Write(valueBytes, 0, valueBytes.Length);
@@ -86,10 +86,10 @@ namespace FileUploadSwitcher.Security
 				{
 					var encryptedValueBytes = Convert.FromBase64String(value);
 					var saltBytes = encryptedValueBytes.Take(SaltSize).ToArray();
-					var ivStringBytes = encryptedValueBytes.Skip(SaltSize).Take(cipher.BlockSize / 8).ToArray();
+					var ivBytes = encryptedValueBytes.Skip(SaltSize).Take(cipher.BlockSize / 8).ToArray();
 					var keyBytes = new Rfc2898DeriveBytes(password, saltBytes, Iterations).GetBytes(cipher.BlockSize / 8);
-					var headerLength = SaltSize + ivStringBytes.Length;
-					using (var decryptor = cipher.CreateDecryptor(keyBytes, ivStringBytes))
+					var headerLength = SaltSize + ivBytes.Length;
+					using (var decryptor = cipher.CreateDecryptor(keyBytes, ivBytes))
 					{
 						using (var from = new MemoryStream(encryptedValueBytes, headerLength, encryptedValueBytes.Length - headerLength))
 						{
